@@ -91,7 +91,7 @@ public abstract class EnemyFuncItem
     /// <param name="aType"></param>
     /// <param name="aSubType"></param>
     /// <returns></returns>
-    public static EnemyFuncItem CreateFuncItem(EnemyFuncItemTypeEnum aType, int aSubType, string[] aOpt)
+    public static EnemyFuncItem CreateFuncItem(EnemyFuncItemTypeEnum aType, int aSubType, string[] aOpt = null)
     {
         switch (aType)
         {

@@ -33,6 +33,12 @@ public class FadeManager : SingletonMonoBehaviour<FadeManager> {
 	private float fadeAlpha;
 	public bool isFading = false;
 
+	void Awake()
+	{
+		// シーンをまたいでフェードを続ける
+		DontDestroyOnLoad(gameObject);
+	}
+
 	public void OnGUI()
 	{
 		if(isFading == false)return;

@@ -154,7 +154,7 @@ public class MapManager
 		if (start > 1) return MapCheckEnum.DupStart;
 		if (goal == 0) return MapCheckEnum.NoGoal;
 		if (goal > 1) return MapCheckEnum.DupGoal;
-		return MapCheckEnum.Ok;
+		return MapCheckEnum.NoError;
 	}
 	#endregion
 

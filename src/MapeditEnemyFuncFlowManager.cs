@@ -146,9 +146,9 @@ public class MapeditEnemyFuncFlowManager : MonoBehaviour {
 		func = aFunc;
 		int indent = 0;
 		for ( int i = 0 ; i < aFunc.item.Count ; i++ ) {
-			// A closing Start moves out one level before it is placed, and a Control indents only
+			// A closing Base step moves out one level before it is placed, and a Control indents only
 			// what follows it.
-			if ( aFunc.item[i].type == EnemyFuncItemTypeEnum.Start && aFunc.item[i].GetSubType() == 1 )
+			if ( aFunc.item[i].type == EnemyFuncItemTypeEnum.Base && aFunc.item[i].GetSubType() == 1 )
 				indent--;
 			aFunc.item[i].indent = indent;
 			
@@ -182,7 +182,7 @@ public class MapeditEnemyFuncFlowManager : MonoBehaviour {
 	void ShowAllItem () {
 		int indent = 0;
 		for ( int i = 0 ; i < func.item.Count ; i++ ) {
-			if ( func.item[i].type == EnemyFuncItemTypeEnum.Start && func.item[i].GetSubType() == 1 )
+			if ( func.item[i].type == EnemyFuncItemTypeEnum.Base && func.item[i].GetSubType() == 1 )
 				indent--;
 			func.item[i].indent = indent;
 			
@@ -225,7 +225,7 @@ public class MapeditEnemyFuncFlowManager : MonoBehaviour {
 	void MoveEditItem () {
 		Vector3 pos = editItem.rect.localPosition;
 		// ペア処理でない.
-		if ( editItem.pair == null || editItem.type != EnemyFuncItemTypeEnum.Start ) {
+		if ( editItem.pair == null || editItem.type != EnemyFuncItemTypeEnum.Base ) {
 			// The search stops at the item's own pair, so an opening step cannot move past its
 			// closing partner.
 			for ( int i = 1 ; i < func.item.Count ; i++ ) {	// 「始」以外.
@@ -245,7 +245,7 @@ public class MapeditEnemyFuncFlowManager : MonoBehaviour {
 			}
 		// ペア処理.
 		} else {
-			// A paired closing Start searches upward and stops at its pair, so it cannot move
+			// A paired closing Base step searches upward and stops at its pair, so it cannot move
 			// above its opening step.
 			for ( int i = func.item.Count-1 ; i > 0 ; i-- ) {	// 「始」以外.
 				if ( func.item[i] == editItem.pair ) break;
@@ -272,7 +272,7 @@ public class MapeditEnemyFuncFlowManager : MonoBehaviour {
 	 */
 	public void OnClickFuncItem () {
 		// 始以外.
-		if ( selItem != null && selItem.type != EnemyFuncItemTypeEnum.Start ) {
+		if ( selItem != null && selItem.type != EnemyFuncItemTypeEnum.Base ) {
 			OpenEdit(EnemyFuncItem.ConvertToOptionType(selItem.type));
 		}
 	}

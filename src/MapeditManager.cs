@@ -346,6 +346,11 @@ public class MapeditManager : MonoBehaviour {
 		selEnemy = aEnemy;
 
 		enemy.SetEditEnemy(selEnemy);
+
+		//パネルのリスト作成
+		selEnemy.CreateInfoList(enemyCanvasPanel.transform.FindChild("InfoList").gameObject);
+		selEnemy.CreateDataList(enemyCanvasPanel.transform.FindChild("DataList").gameObject);
+		selEnemy.CreateFuncList(enemyCanvasPanel.transform.FindChild("FuncList").gameObject);
 	}
 
 	public void SelectEnemyFunc(EnemyFunc aFunc) {

@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Text;
 using UnityEngine;
 using Xunit;
 
@@ -12,10 +14,10 @@ public static class TestUtil
 {
 	public static StringWriter Output = new StringWriter();
 
-	/// <summary>A fresh game on a new save folder; with aMenu, the menu's start (user, lists).</summary>
-	public static string NewGame(bool aMenu = true)
+	/// <summary>A fresh game on a new save folder (or aFolder again); with aMenu, the menu's start.</summary>
+	public static string NewGame(bool aMenu = true, string aFolder = null)
 	{
-		string dir = Path.Combine(Path.GetTempPath(), "gametest-" + Guid.NewGuid().ToString("N"));
+		string dir = aFolder ?? Path.Combine(Path.GetTempPath(), "gametest-" + Guid.NewGuid().ToString("N"));
 		Output = new StringWriter();
 		Player.Out = Output;
 		Player.Setup(dir, "127.0.0.1");
@@ -32,12 +34,66 @@ public static class TestUtil
 		return dir;
 	}
 
+	/// <summary>From the opening through the title to the menu, as a user starting the game.</summary>
+	public static void ToMenu()
+	{
+		Run("scene open", "wait 200", "mouse 640 360", "wait 1", "mouse up", "wait 130");
+	}
+
+	/// <summary>After the countdown, walk right along the default stage and jump onto its goal.</summary>
+	public static readonly string[] ToGoal = { "wait 181", "hold RightArrow", "wait 540", "hold RightArrow S", "wait 30", "hold RightArrow", "wait 30", "hold" };
+
+	/// <summary>Edit stage 0 changed through the editor's own classes and saved.</summary>
+	public static void EditStage(Action<MapManager, EnemyManager> aEdit)
+	{
+		var manager = new GameObject("Manager");
+		var map = new MapManager();
+		var enemy = new EnemyManager();
+		map.LoadMap(FileManager.EditList[0]);
+		enemy.LoadEnemy(FileManager.EditList[0]);
+		aEdit(map, enemy);
+		map.SaveMap(FileManager.EditList[0]);
+		enemy.SaveEnemy(FileManager.EditList[0]);
+		FileManager.WriteEditList();
+		UnityEngine.Object.Destroy(manager);
+	}
+
+	/// <summary>A server reply for a stage download: a skipped byte, then length-prefixed fields.</summary>
+	public static byte[] Reply(params byte[][] aFields)
+	{
+		var bytes = new List<byte> { 0 };
+		foreach (byte[] field in aFields)
+		{
+			bytes.AddRange(new[] { (byte)(field.Length >> 24), (byte)(field.Length >> 16), (byte)(field.Length >> 8), (byte)field.Length });
+			bytes.AddRange(field);
+		}
+		return bytes.ToArray();
+	}
+
+	/// <summary>Edit stage 0 downloaded as data stage aId, through GetData and AddDownloadData.</summary>
+	public static DataFileData Download(ulong aId)
+	{
+		EditFileData edit = FileManager.EditList[0];
+		WebSocketManager.GetData(aId, Reply(Encoding.UTF8.GetBytes("ステージ"), Encoding.UTF8.GetBytes("作者"), Encoding.UTF8.GetBytes("0"),
+			SaveManager.ReadMapRaw(edit), SaveManager.ReadEnemyRaw(edit)));
+		FileManager.AddDownloadData(WebSocketManager.data[WebSocketManager.data.Count - 1]);
+		return FileManager.DataList.Find(d => d.id == aId);
+	}
+
 	/// <summary>Runs host input lines; returns what the host printed meanwhile.</summary>
 	public static string Run(params string[] aLines)
 	{
 		int start = Output.GetStringBuilder().Length;
 		foreach (string line in aLines) Player.Command(line);
 		return Output.ToString().Substring(start);
+	}
+
+	/// <summary>The position of the object drawn with this material (the player, an enemy).</summary>
+	public static Vector3 PositionOf(string aMaterial, int aIndex = 0)
+	{
+		var objs = Engine.Objects.FindAll(o => o.activeInHierarchy && o.GetComponent<MeshRenderer>() != null
+			&& o.GetComponent<MeshRenderer>().material.name == aMaterial);
+		return objs[aIndex].transform.position;
 	}
 
 	/// <summary>The text of the active Text object at a host path, or null.</summary>

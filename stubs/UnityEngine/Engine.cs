@@ -28,6 +28,8 @@ namespace UnityEngine
 		public static Action<string> LogHandler = Console.WriteLine;
 
 		public static List<GameObject> Objects { get { return objects.Where(o => !o.destroyed).ToList(); } }
+		/// <summary>True while a coroutine runs (it may be waiting on real time or the network).</summary>
+		public static bool CoroutinesRunning { get { return Behaviours().Any(b => b.coroutines.Count > 0); } }
 
 		public static void RunFrame()
 		{

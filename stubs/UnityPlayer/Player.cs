@@ -7,6 +7,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -26,6 +27,8 @@ public static class Player
 		}
 		Setup(save, server);
 		MenuStart();
+		// The player starts at the first scene, as the built game does.
+		Load("open");
 		Run(Console.In);
 	}
 
@@ -68,7 +71,13 @@ public static class Player
 		switch (cmd)
 		{
 			case "wait":
-				for (int i = int.Parse(arg); i > 0; i--) Engine.RunFrame();
+				for (int i = int.Parse(arg); i > 0; i--)
+				{
+					Engine.RunFrame();
+					// Frames run as fast as they can, but at 60 a second while a coroutine runs,
+					// since those wait on real time and the network.
+					if (Engine.CoroutinesRunning) Thread.Sleep(1000 / 60);
+				}
 				break;
 			case "hold":
 				Input.SetKeys(arg.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(k => (KeyCode)Enum.Parse(typeof(KeyCode), k)));

@@ -37,12 +37,13 @@ public class ActionFailManager : MonoBehaviour {
 	{
 		count++;
 
-		// Rises MOVE per frame for 119 frames from 120 steps below, so it stops one step short of
-		// its layout spot.
-		if(count < COUNT)
+		// Rises MOVE per frame from 120 steps below; the 120th step reaches its layout spot fully
+		// shown.
+		if(count <= COUNT)
 		{
 			if(count >= COUNT)
 			{
+				transform.Translate(0,MOVE,0);
 				rend.SetAlpha(1);
 			} else
 			{

@@ -464,6 +464,8 @@ public class ActionManager : MonoBehaviour {
 		if(StaticData.dataFile.goalTime == 0 || StaticData.dataFile.goalTime > TIME_MAX - time){
 			StaticData.dataFile.goalTime = TIME_MAX - time;
 			FileManager.WriteDataList ();
+			// isClosed stops the main loop while the new time is sent, as in FirstGoal.
+			isClosed = true;
 			StartCoroutine(StageGoalRegist());
 		}else{
 			Retry();

@@ -17,6 +17,9 @@ public class MapeditQuitButton : MonoBehaviour {
         this.message = this.confPanel.transform.FindChild("Message").FindChild("Text").gameObject.GetComponent<Text>();
         this.ok = this.confPanel.transform.FindChild("OkButton").gameObject.GetComponent<Button>();
         this.cancel = this.confPanel.transform.FindChild("CancelButton").gameObject.GetComponent<Button>();
+        // Added once here, so each opening of the panel runs them once.
+        this.ok.onClick.AddListener(OnOkClick);
+        this.cancel.onClick.AddListener(OnCancelClick);
     }
     
     // Update is called once per frame
@@ -35,10 +38,6 @@ public class MapeditQuitButton : MonoBehaviour {
             this.manager.SetOperation(true);
             this.confPanel.SetActive(true);
             this.message.text = "保存していないデータは失われます。\n終了してよろしいですか？";
-            // Listeners are added on each click and never removed, so after repeated opens one
-            // press runs the handler several times.
-            this.ok.onClick.AddListener(OnOkClick);
-            this.cancel.onClick.AddListener(OnCancelClick);
             MenuAudioManager.Ok();
         }
     }

@@ -6,22 +6,12 @@ using Xunit;
 
 public class FormatTests
 {
-	static byte[] Field(byte[] aBytes)
-	{
-		int n = aBytes.Length;
-		return new[] { (byte)(n >> 24), (byte)(n >> 16), (byte)(n >> 8), (byte)n }.Concat(aBytes).ToArray();
-	}
-
 	/// <summary>A server reply carrying edit stage 0's files.</summary>
 	static byte[] Reply(string aName, string aTime)
 	{
 		EditFileData stage = FileManager.EditList[0];
-		return new byte[] { 9 }
-			.Concat(Field(Encoding.UTF8.GetBytes(aName)))
-			.Concat(Field(Encoding.UTF8.GetBytes("作者")))
-			.Concat(Field(Encoding.UTF8.GetBytes(aTime)))
-			.Concat(Field(SaveManager.ReadMapRaw(stage)))
-			.Concat(Field(SaveManager.ReadEnemyRaw(stage))).ToArray();
+		return TestUtil.Reply(Encoding.UTF8.GetBytes(aName), Encoding.UTF8.GetBytes("作者"), Encoding.UTF8.GetBytes(aTime),
+			SaveManager.ReadMapRaw(stage), SaveManager.ReadEnemyRaw(stage));
 	}
 
 	[Fact]

@@ -164,4 +164,53 @@ public class PlayRuleTests
 		Assert.Contains("scene: mapedit", TestUtil.Run("click Canvas/Confirm(Clone)/NoButton", "wait 60"));
 		Assert.False(FileManager.EditList[0].cleard);
 	}
+
+	[Fact]
+	public void RoundTripSlimeRunsItsLuaWalksTurnsAndFailsTheStageOnTouch()
+	{
+		TestUtil.NewGame();
+		TestUtil.ToMenu();
+		TestUtil.EditStage((map, enemy) =>
+		{
+			enemy.BuildEnemy(EnemyEnum.Slime, new Vector3(20 * 16, 5 * 16));
+			enemy.GetEnemyData(new Vector3(20 * 16, 5 * 16)).SetTheme(EnemyThemeEnum.RoundTrip);
+		});
+		string output = TestUtil.Run("test 0", "wait 180");
+		Assert.Contains("function Update()\ncounter1 = counter1 + 1\nif state1 == 0 then\nSetLeftDirection()\nFoward(speed)", output);
+		Assert.Equal(328, TestUtil.PositionOf("Materials/Enemy").x);
+		TestUtil.Run("wait 90");
+		Assert.Equal(328 - 180, TestUtil.PositionOf("Materials/Enemy").x);
+		TestUtil.Run("wait 45");
+		Assert.Equal(328 - 90, TestUtil.PositionOf("Materials/Enemy").x);
+		TestUtil.Run("hold RightArrow", "wait 120");
+		Assert.NotNull(global::Player.Find("Canvas/FailText"));
+	}
+
+	[Fact]
+	public void ShotsTakeHpUntilTheEnemyDiesAndAGuardingEnemySendsThemBack()
+	{
+		TestUtil.NewGame();
+		TestUtil.ToMenu();
+		TestUtil.EditStage((map, enemy) =>
+		{
+			enemy.BuildEnemy(EnemyEnum.Slime, new Vector3(12 * 16, 5 * 16));
+			((EnemyDataInfoListItemNum)enemy.GetEnemyData(new Vector3(12 * 16, 5 * 16)).Info[EnemyDataInfoEnum.HP]).value = 2;
+			enemy.BuildEnemy(EnemyEnum.Slime, new Vector3(18 * 16, 5 * 16));
+			enemy.GetEnemyData(new Vector3(18 * 16, 5 * 16)).SetTheme(EnemyThemeEnum.Attack);
+		});
+		TestUtil.Run("test 0", "wait 181", "hold RightArrow", "wait 20", "hold", "wait 1");
+		TestUtil.Run("hold A", "wait 1", "hold", "wait 20");
+
+		Assert.Equal(200, TestUtil.PositionOf("Materials/Enemy").x);
+		TestUtil.Run("hold A", "wait 1", "hold", "wait 20");
+		Assert.Equal(296, TestUtil.PositionOf("Materials/Enemy").x);
+
+		AudioSource.Played.Clear();
+		TestUtil.Run("hold A", "wait 1", "hold", "wait 45");
+		Assert.Contains("Sounds/guard", AudioSource.Played);
+		float x = global::Player.Find("Attack(Clone)").transform.position.x;
+		TestUtil.Run("wait 5");
+		Assert.True(global::Player.Find("Attack(Clone)").transform.position.x < x, "the guarded shot flies back");
+		Assert.Equal(296, TestUtil.PositionOf("Materials/Enemy").x);
+	}
 }

@@ -145,18 +145,28 @@ public class MapeditEnemyFuncFlowManager : MonoBehaviour {
 		
 		func = aFunc;
 		int indent = 0;
+		Stack<EnemyFuncItem> open = new Stack<EnemyFuncItem>();	// 閉じていない条件.
 		for ( int i = 0 ; i < aFunc.item.Count ; i++ ) {
 			// A closing Base step moves out one level before it is placed, and a Control indents only
 			// what follows it.
-			if ( aFunc.item[i].type == EnemyFuncItemTypeEnum.Base && aFunc.item[i].GetSubType() == 1 )
+			if ( aFunc.item[i].type == EnemyFuncItemTypeEnum.Base && aFunc.item[i].GetSubType() == 1 ) {
 				indent--;
+				// Steps loaded from a file come without pairs: a closing step is joined to the
+				// control step it closes.
+				if ( open.Count > 0 ) {
+					aFunc.item[i].pair = open.Pop();
+					aFunc.item[i].pair.pair = aFunc.item[i];
+				}
+			}
 			aFunc.item[i].indent = indent;
 			
 			CreateItem(aFunc.item[i]);
 			ShowItem(aFunc.item[i].obj, aFunc.item[i].indent, i);
 			
-			if ( aFunc.item[i].type == EnemyFuncItemTypeEnum.Control )
+			if ( aFunc.item[i].type == EnemyFuncItemTypeEnum.Control ) {
 				indent++;
+				open.Push(aFunc.item[i]);
+			}
 		}
 	}
 	

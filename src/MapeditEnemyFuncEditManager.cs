@@ -60,7 +60,7 @@ public class MapeditEnemyFuncEditManager : MonoBehaviour {
 	 */
 	void SetSubType ( int aSubType ) {
 		subType = aSubType;
-		EnemyFuncOptionTypeEnum[] optType = EnemyFuncItem.CreateFuncItem(optionType, subType, null).GetOptionType();
+		EnemyFuncOptionTypeEnum[] optType = GetOptionType();
 		options = null;
 		if ( optType != null ) {
 			options = new string[optType.Length];
@@ -68,6 +68,12 @@ public class MapeditEnemyFuncEditManager : MonoBehaviour {
 				options[i] = func.GetOptionList(optType[i])[0];
 			}
 		}
+	}
+
+	/* @brief 選択中のサブタイプのオプションの種類.
+	 */
+	EnemyFuncOptionTypeEnum[] GetOptionType () {
+		return EnemyFuncItem.CreateFuncItem(optionType, subType, null).GetOptionType();
 	}
 
 	/* @brief 種類とオプションのボタンを作り直す.
@@ -81,7 +87,7 @@ public class MapeditEnemyFuncEditManager : MonoBehaviour {
 		}
 		CreateValue(-1, func.GetOptionList(optionType)[subType], optionType);
 
-		EnemyFuncOptionTypeEnum[] optType = EnemyFuncItem.CreateFuncItem(optionType, subType, null).GetOptionType();
+		EnemyFuncOptionTypeEnum[] optType = GetOptionType();
 		string[] optName = null;
 		switch ( optionType ) {
 		case EnemyFuncOptionTypeEnum.ProcType:

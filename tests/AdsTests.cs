@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using System.Reflection;
 using UnityEngine.Advertisements;
 using Xunit;
@@ -32,10 +31,9 @@ public class AdsTests
 	{
 		TestUtil.NewGame();
 		TestUtil.Run("scene menu");
-		UnityAdsManager.InitMenu();
-		int shows = Advertisement.Calls.Count(c => c == "Show");
-		Assert.DoesNotContain("click: no active button", TestUtil.Run("click Canvas/UnityAds"));
-		Assert.Equal(shows + 1, Advertisement.Calls.Count(c => c == "Show"));
+		string output = TestUtil.Run("click Canvas/UnityAds");
+		Assert.Single(output.Split('\n'), line => line == "Advertisement.Show");
+		Assert.DoesNotContain("click: no active button", output);
 
 		NendAdManager.Hide();
 		Assert.Null(Player.Find("Canvas/UnityAds"));

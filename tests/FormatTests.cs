@@ -10,7 +10,7 @@ public class FormatTests
 	static byte[] Reply(string aName, string aTime)
 	{
 		EditFileData stage = FileManager.EditList[0];
-		return TestUtil.Reply(Encoding.UTF8.GetBytes(aName), Encoding.UTF8.GetBytes("作者"), Encoding.UTF8.GetBytes(aTime),
+		return Player.Reply(Encoding.UTF8.GetBytes(aName), Encoding.UTF8.GetBytes("作者"), Encoding.UTF8.GetBytes(aTime),
 			SaveManager.ReadMapRaw(stage), SaveManager.ReadEnemyRaw(stage));
 	}
 

@@ -80,7 +80,8 @@ public class NetworkTests
 		try
 		{
 			TestUtil.ToMenu();
-			DataFileData data = TestUtil.Download(3);
+			TestUtil.Run("download 3 0");
+			DataFileData data = FileManager.DataList[0];
 			data.cleard = true;
 			data.goalTime = 99999;
 			FileManager.WriteDataList();

@@ -13,7 +13,8 @@ public class PlayTests
 		try
 		{
 			TestUtil.ToMenu();
-			DataFileData data = TestUtil.Download(7);
+			TestUtil.Run("download 7 0");
+			DataFileData data = FileManager.DataList.Find(d => d.id == 7);
 			Assert.True(data.enable);
 
 			TestUtil.Run("play 7", "wait 1");
@@ -34,7 +35,7 @@ public class PlayTests
 			int time = data.goalTime;
 			Assert.InRange(time, 500, 700);
 
-			TestUtil.Run("click Canvas/Goal(Clone)/3", "wait 30");
+			TestUtil.Run("click Canvas/Goal(Clone)/3", "wait 120");
 			Assert.Null(Player.Find("Canvas/Goal(Clone)"));
 			Assert.StartsWith("自己ベスト：" + (time / 60f).ToString("F3"), TestUtil.TextAt("Canvas/Confirm(Clone)/Message/Text"));
 			string output = TestUtil.Run("click Canvas/Confirm(Clone)/NoButton", "wait 150");

@@ -58,28 +58,6 @@ public static class TestUtil
 		UnityEngine.Object.Destroy(manager);
 	}
 
-	/// <summary>A server reply for a stage download: a skipped byte, then length-prefixed fields.</summary>
-	public static byte[] Reply(params byte[][] aFields)
-	{
-		var bytes = new List<byte> { 0 };
-		foreach (byte[] field in aFields)
-		{
-			bytes.AddRange(new[] { (byte)(field.Length >> 24), (byte)(field.Length >> 16), (byte)(field.Length >> 8), (byte)field.Length });
-			bytes.AddRange(field);
-		}
-		return bytes.ToArray();
-	}
-
-	/// <summary>Edit stage 0 downloaded as data stage aId, through GetData and AddDownloadData.</summary>
-	public static DataFileData Download(ulong aId)
-	{
-		EditFileData edit = FileManager.EditList[0];
-		WebSocketManager.GetData(aId, Reply(Encoding.UTF8.GetBytes("ステージ"), Encoding.UTF8.GetBytes("作者"), Encoding.UTF8.GetBytes("0"),
-			SaveManager.ReadMapRaw(edit), SaveManager.ReadEnemyRaw(edit)));
-		FileManager.AddDownloadData(WebSocketManager.data[WebSocketManager.data.Count - 1]);
-		return FileManager.DataList.Find(d => d.id == aId);
-	}
-
 	/// <summary>Runs host input lines; returns what the host printed meanwhile.</summary>
 	public static string Run(params string[] aLines)
 	{

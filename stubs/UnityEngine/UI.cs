@@ -89,7 +89,7 @@ namespace UnityEngine.EventSystems
 
 namespace UnityEngine.Advertisements
 {
-	/// <summary>Plain stand-in for the ad service: no ad is ever shown; the calls are recorded.</summary>
+	/// <summary>Plain stand-in for the ad service: no ad is ever shown; the calls are recorded and logged.</summary>
 	public static class Advertisement
 	{
 		public static List<string> Calls = new List<string>();
@@ -98,9 +98,14 @@ namespace UnityEngine.Advertisements
 		{
 			initialized = true;
 			Calls.Add("Initialize," + gameId + "," + testMode);
+			Debug.Log("Advertisement.Initialize " + gameId);
 		}
 		public static bool isReady() { return initialized; }
-		public static void Show() { Calls.Add("Show"); }
+		public static void Show()
+		{
+			Calls.Add("Show");
+			Debug.Log("Advertisement.Show");
+		}
 	}
 }
 

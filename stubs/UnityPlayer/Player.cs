@@ -3,10 +3,14 @@
 // would do before the first scene, runs frames and reads an input script, one command a line:
 //   wait N | hold KEY... | mouse X Y | mouse up | click PATH | press PATH | release PATH
 //   enter PATH | exit PATH | show | scene NAME | play DATA_ID | test EDIT_ID | edit EDIT_ID
+//   new NAME | copy EDIT_ID NAME | delete EDIT_ID | deldata DATA_ID | download DATA_ID EDIT_ID | list
+// The stage commands are the menu's choices: each calls the game's own classes.
 // PATH names objects from a root, e.g. Canvas/Save; NAME[n] takes the n-th (from 0) of that name.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -127,23 +131,94 @@ public static class Player
 				Load(arg);
 				break;
 			case "play":
+				var data = Data(arg);
+				if (data == null) break;
+				// The counts sent with `update` are this stage's, from the menu's choice on.
 				StaticData.actionState = ActionStateEnum.Play;
-				StaticData.dataFile = FileManager.DataList.Find(d => d.id == ulong.Parse(arg));
+				StaticData.dataFile = data;
+				StaticData.playCount = 0;
+				StaticData.goalCount = 0;
 				Load("action");
 				break;
 			case "test":
+				var tested = Edit(arg);
+				if (tested == null) break;
 				StaticData.actionState = ActionStateEnum.Test;
-				StaticData.editFile = FileManager.EditList.Find(e => e.id == ulong.Parse(arg));
+				StaticData.editFile = tested;
 				Load("action");
 				break;
 			case "edit":
-				StaticData.editFile = FileManager.EditList.Find(e => e.id == ulong.Parse(arg));
+				var edit = Edit(arg);
+				if (edit == null) break;
+				StaticData.editFile = edit;
 				Load("mapedit");
+				break;
+			case "new":
+				FileManager.AddEditList(arg);
+				break;
+			case "copy":
+				var from = Edit(arg.Split(' ')[0]);
+				if (from != null) FileManager.CopyEditList(from, arg.Substring(arg.IndexOf(' ') + 1));
+				break;
+			case "delete":
+				var gone = Edit(arg);
+				if (gone != null) FileManager.DeleteEditList(gone);
+				break;
+			case "deldata":
+				var dropped = Data(arg);
+				if (dropped != null) FileManager.DeleteData(dropped);
+				break;
+			case "download":
+				// The server's part stood in: its reply for a stage is edit stage EDIT_ID under the user's name.
+				string[] ids = arg.Split(' ');
+				var stage = Edit(ids.Length > 1 ? ids[1] : "");
+				if (stage == null) break;
+				WebSocketManager.ClearGetData();
+				WebSocketManager.GetData(ulong.Parse(ids[0]), Reply(Encoding.UTF8.GetBytes(stage.name), Encoding.UTF8.GetBytes(UserInfo.name),
+					Encoding.UTF8.GetBytes("0"), SaveManager.ReadMapRaw(stage), SaveManager.ReadEnemyRaw(stage)));
+				if (!FileManager.AddDownloadData(WebSocketManager.data[0])) Out.WriteLine("download: data stage " + ids[0] + " is already there");
+				break;
+			case "list":
+				foreach (var e in FileManager.EditList)
+				{
+					Out.WriteLine("  edit " + e.id + " " + e.name + (e.cleard ? " server " + e.srvid : ""));
+				}
+				foreach (var d in FileManager.DataList)
+				{
+					Out.WriteLine("  data " + d.id + " " + d.name + " by " + d.author + " best " + d.goalTime + (d.cleard ? " cleared" : "") + (d.enable ? "" : " deleted"));
+				}
 				break;
 			default:
 				Out.WriteLine("unknown command: " + line);
 				break;
 		}
+	}
+
+	static EditFileData Edit(string aId)
+	{
+		var edit = FileManager.EditList.Find(e => e.id.ToString() == aId);
+		if (edit == null) Out.WriteLine("no edit stage " + aId);
+		return edit;
+	}
+
+	/// <summary>A data stage still there (not deleted) by its id.</summary>
+	static DataFileData Data(string aId)
+	{
+		var data = FileManager.DataList.Find(d => d.enable && d.id.ToString() == aId);
+		if (data == null) Out.WriteLine("no data stage " + aId);
+		return data;
+	}
+
+	/// <summary>A server reply for a stage download: a skipped byte, then length-prefixed fields.</summary>
+	public static byte[] Reply(params byte[][] aFields)
+	{
+		var bytes = new List<byte> { 0 };
+		foreach (byte[] field in aFields)
+		{
+			bytes.AddRange(new[] { (byte)(field.Length >> 24), (byte)(field.Length >> 16), (byte)(field.Length >> 8), (byte)field.Length });
+			bytes.AddRange(field);
+		}
+		return bytes.ToArray();
 	}
 
 	static void Load(string aScene)

@@ -26,9 +26,10 @@ public static class Scenes
 				Txt("VerText", titleCanvas, "");
 				break;
 			case "menu":
-				// The menu's scripts are not in this code: only what ads look up is here.
+				// The menu's scripts are not in this code: only the ad button, wired as the menu's script would.
 				Camera(null);
 				Btn("UnityAds", Obj("Canvas", null, typeof(Canvas)), null, "広告");
+				UnityAdsManager.InitMenu();
 				break;
 			case "action":
 				Camera(typeof(ActionCamera));

@@ -26,8 +26,6 @@ public static class TestUtil
 			typeof(FileManager).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		}
 		UserInfo.name = "名無しさん";
-		StaticData.playCount = 0;
-		StaticData.goalCount = 0;
 		WebSocketManager.ClearGetData();
 		AudioSource.Played.Clear();
 		if (aMenu) Player.MenuStart();

@@ -29,7 +29,8 @@ public class NetworkTests
 			TestUtil.ToMenu();
 			TestUtil.Run("test 0");
 			TestUtil.Run(TestUtil.ToGoal);
-			TestUtil.Run("wait 155", "click Canvas/Confirm(Clone)/YesButton", "wait 20");
+			TestUtil.Run("wait 155", "click Canvas/Confirm(Clone)/YesButton");
+			TestUtil.Until(o => TestUtil.TextAt("Canvas/Confirm(Clone)/Message/Text") != "ステージをゲームサーバへ送信中...\n");
 			Assert.Equal("送信完了しました。\n", TestUtil.TextAt("Canvas/Confirm(Clone)/Message/Text"));
 
 			byte[] upload = Assert.Single(server.Uploads);
@@ -65,7 +66,8 @@ public class NetworkTests
 		TestUtil.ToMenu();
 		TestUtil.Run("test 0");
 		TestUtil.Run(TestUtil.ToGoal);
-		TestUtil.Run("wait 155", "click Canvas/Confirm(Clone)/YesButton", "wait 30");
+		TestUtil.Run("wait 155", "click Canvas/Confirm(Clone)/YesButton");
+		TestUtil.Until(o => TestUtil.TextAt("Canvas/Confirm(Clone)/Message/Text") != "ステージをゲームサーバへ送信中...\n");
 		Assert.StartsWith("送信に失敗しました。", TestUtil.TextAt("Canvas/Confirm(Clone)/Message/Text"));
 		Assert.False(FileManager.EditList[0].cleard);
 		Assert.Contains("scene: mapedit", TestUtil.Run("click Canvas/Confirm(Clone)/NoButton", "wait 60"));
@@ -88,6 +90,7 @@ public class NetworkTests
 			TestUtil.Run("play 3");
 			TestUtil.Run(TestUtil.ToGoal);
 			TestUtil.Run("wait 200");
+			TestUtil.Until(o => Player.Find("Canvas/Confirm(Clone)") != null);
 			Assert.InRange(data.goalTime, 500, 700);
 			Assert.Equal(1, StaticData.goalCount);
 			Assert.Equal(1, Player.Find("Canvas").transform.Cast<UnityEngine.Transform>().Count(t => t.gameObject.name == "Confirm(Clone)"));

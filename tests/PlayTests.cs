@@ -35,10 +35,11 @@ public class PlayTests
 			int time = data.goalTime;
 			Assert.InRange(time, 500, 700);
 
-			TestUtil.Run("click Canvas/Goal(Clone)/3", "wait 120");
+			TestUtil.Run("click Canvas/Goal(Clone)/3");
+			TestUtil.Until(o => Player.Find("Canvas/Goal(Clone)") == null);
 			Assert.Null(Player.Find("Canvas/Goal(Clone)"));
 			Assert.StartsWith("自己ベスト：" + (time / 60f).ToString("F3"), TestUtil.TextAt("Canvas/Confirm(Clone)/Message/Text"));
-			string output = TestUtil.Run("click Canvas/Confirm(Clone)/NoButton", "wait 150");
+			string output = TestUtil.Run("click Canvas/Confirm(Clone)/NoButton") + TestUtil.Until(o => o.Contains("scene: menu"));
 			Assert.Contains("scene: menu", output);
 
 			Assert.Equal(new[] { "clear_rank," + UserInfo.id + ",0,7,3," + time, "update," + UserInfo.id + ",0," + UserInfo.name + ",7,1,1,1" },

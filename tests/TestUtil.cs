@@ -64,6 +64,15 @@ public static class TestUtil
 		return Output.ToString().Substring(start);
 	}
 
+	/// <summary>Runs frames until aDone holds for what the host printed meanwhile, at most aFrames;
+	/// a server's reply takes real time, which a fixed count of frames can't promise.</summary>
+	public static string Until(Func<string, bool> aDone, int aFrames = 600)
+	{
+		int start = Output.GetStringBuilder().Length;
+		for (int i = 0; i < aFrames && !aDone(Output.ToString().Substring(start)); i++) Player.Command("wait 1");
+		return Output.ToString().Substring(start);
+	}
+
 	/// <summary>The position of the object drawn with this material (the player, an enemy).</summary>
 	public static Vector3 PositionOf(string aMaterial, int aIndex = 0)
 	{

@@ -18,6 +18,18 @@ public class NetworkTests
 		return aData.Skip(aAt - length).Take(length).ToArray();
 	}
 
+	/// <summary>From the menu, test-plays stage 0 to the goal and answers Yes to the upload;
+	/// returns the dialog's text once the server's answer (or its failure) is in.</summary>
+	static string SendStage0()
+	{
+		TestUtil.ToMenu();
+		TestUtil.Run("test 0");
+		TestUtil.Run(TestUtil.ToGoal);
+		TestUtil.Run("wait 155", "click Canvas/Confirm(Clone)/YesButton");
+		TestUtil.Until(o => TestUtil.TextAt("Canvas/Confirm(Clone)/Message/Text") != "ステージをゲームサーバへ送信中...\n");
+		return TestUtil.TextAt("Canvas/Confirm(Clone)/Message/Text");
+	}
+
 	[Fact]
 	public void TestClearedStageIsUploadedAndThenLockedInTheEditor()
 	{
@@ -26,12 +38,7 @@ public class NetworkTests
 		server.Start();
 		try
 		{
-			TestUtil.ToMenu();
-			TestUtil.Run("test 0");
-			TestUtil.Run(TestUtil.ToGoal);
-			TestUtil.Run("wait 155", "click Canvas/Confirm(Clone)/YesButton");
-			TestUtil.Until(o => TestUtil.TextAt("Canvas/Confirm(Clone)/Message/Text") != "ステージをゲームサーバへ送信中...\n");
-			Assert.Equal("送信完了しました。\n", TestUtil.TextAt("Canvas/Confirm(Clone)/Message/Text"));
+			Assert.Equal("送信完了しました。\n", SendStage0());
 
 			byte[] upload = Assert.Single(server.Uploads);
 			int at = 0;
@@ -63,12 +70,7 @@ public class NetworkTests
 	public void UploadWithNoServerSaysItFailedAndLetsTheUserTryAgain()
 	{
 		TestUtil.NewGame();
-		TestUtil.ToMenu();
-		TestUtil.Run("test 0");
-		TestUtil.Run(TestUtil.ToGoal);
-		TestUtil.Run("wait 155", "click Canvas/Confirm(Clone)/YesButton");
-		TestUtil.Until(o => TestUtil.TextAt("Canvas/Confirm(Clone)/Message/Text") != "ステージをゲームサーバへ送信中...\n");
-		Assert.StartsWith("送信に失敗しました。", TestUtil.TextAt("Canvas/Confirm(Clone)/Message/Text"));
+		Assert.StartsWith("送信に失敗しました。", SendStage0());
 		Assert.False(FileManager.EditList[0].cleard);
 		Assert.Contains("scene: mapedit", TestUtil.Run("click Canvas/Confirm(Clone)/NoButton", "wait 60"));
 	}

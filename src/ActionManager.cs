@@ -584,16 +584,18 @@ public class ActionManager : MonoBehaviour {
 		}
 		w.Close();
 		
-		// An empty or missing reply counts as failure and the buttons are enabled again to retry.
-		if (wResult == null || wResult == string.Empty) {
+		// An empty, missing or non-numeric reply counts as failure and the buttons are enabled again
+		// to retry.
+		int wSrvId;
+		if (wResult == null || wResult == string.Empty || !int.TryParse (wResult, out wSrvId)) {
 			confMsg.text = "送信に失敗しました。もう一度送信しますか？\n何度行っても失敗する場合は下記HPよりお問い合わせください。\nhttp://game-support.example/";
 			confYes.enabled = true;
 			confNo.enabled = true;
 		} else {
 			confMsg.text = "送信完了しました。\n";
 			StaticData.editFile.cleard = true;
-			// The reply is parsed as the stage's server id; a non-numeric reply throws here.
-			StaticData.editFile.srvid = int.Parse (wResult);
+			// The reply is the stage's server id.
+			StaticData.editFile.srvid = wSrvId;
 			FileManager.WriteEditList ();
 			Close ();
 		}

@@ -1,6 +1,10 @@
 using System;
 using System.Linq;
+using System.Net;
+using System.Net.WebSockets;
 using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
 using Xunit;
 
 public class NetworkTests
@@ -67,9 +71,22 @@ public class NetworkTests
 	}
 
 	[Fact]
-	public void UploadWithNoServerSaysItFailedAndLetsTheUserTryAgain()
+	public void UploadWithNoServerOrAnAnswerThatIsNoNumberSaysItFailedAndLetsTheUserTryAgain()
 	{
 		TestUtil.NewGame();
+		using (var listener = new HttpListener())
+		{
+			// A server on the upload port that answers the stage with an error text.
+			listener.Prefixes.Add("http://127.0.0.1:31217/");
+			listener.Start();
+			Task.Run(async () =>
+			{
+				var socket = (await (await listener.GetContextAsync()).AcceptWebSocketAsync(null)).WebSocket;
+				await socket.ReceiveAsync(new ArraySegment<byte>(new byte[4096]), CancellationToken.None);
+				await socket.SendAsync(new ArraySegment<byte>(Encoding.UTF8.GetBytes("error")), WebSocketMessageType.Text, true, CancellationToken.None);
+			});
+			Assert.StartsWith("送信に失敗しました。", SendStage0());
+		}
 		Assert.StartsWith("送信に失敗しました。", SendStage0());
 		Assert.False(FileManager.EditList[0].cleard);
 		Assert.Contains("scene: mapedit", TestUtil.Run("click Canvas/Confirm(Clone)/NoButton", "wait 60"));

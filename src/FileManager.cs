@@ -92,7 +92,8 @@ public class FileManager {
 		UserInfo.id = wData[0];
 		UserInfo.srvId = wData[1];
 		UserInfo.num = int.Parse(wData[2]);
-		UserInfo.name = wData[3];
+		// A comma in the name adds fields; the name runs up to the hash.
+		UserInfo.name = string.Join(",", wData, 3, wData.Length - 4);
 		return true;
 	}
 	public static void RegistUserFile(string aId, string aSrvId, string aNum){
@@ -148,9 +149,10 @@ public class FileManager {
 		string[] wLines = File.ReadAllLines(dataListFile);
 		foreach (var item in wLines) {
 			string[] wWords = item.Split (',');
-			if(wWords.Length != 7){continue;}//7項目あるか
-			DataFileData w = new DataFileData(ulong.Parse(wWords[0]), wWords[1], wWords[2], int.Parse(wWords[3]),wWords[4] == "c");
-			if(SecurityManager.GetHmacMd5 (w.mapFile, w.enemyFile) != "," + wWords [5]){continue;}//ハッシュ比較
+			// At least 7 fields: a comma in the stage name adds fields, so those after it count from the end.
+			if(wWords.Length < 7){continue;}
+			DataFileData w = new DataFileData(ulong.Parse(wWords[0]), string.Join(",", wWords, 1, wWords.Length - 6), wWords[wWords.Length - 5], int.Parse(wWords[wWords.Length - 4]),wWords[wWords.Length - 3] == "c");
+			if(SecurityManager.GetHmacMd5 (w.mapFile, w.enemyFile) != "," + wWords [wWords.Length - 2]){continue;}//ハッシュ比較
 			if(SecurityManager.ExtraHmacMd5 (item) != wWords[wWords.Length - 1]){continue;}//ハッシュ全体比較
 			dataList.Add (w);
 		}
@@ -199,9 +201,10 @@ public class FileManager {
 		string[] wLines = File.ReadAllLines(editListFile);
 		foreach (var item in wLines) {
 			string[] wWords = item.Split (',');
-			if(wWords.Length != 5){continue;}//5項目あるか
-			EditFileData w = new EditFileData(ulong.Parse(wWords[0]), wWords[1], wWords[2]);
-			if(SecurityManager.GetHmacMd5 (w.mapFile, w.enemyFile) != "," + wWords [3]){continue;}//ハッシュ比較
+			// At least 5 fields: a comma in the name adds fields, so those after it count from the end.
+			if(wWords.Length < 5){continue;}
+			EditFileData w = new EditFileData(ulong.Parse(wWords[0]), string.Join(",", wWords, 1, wWords.Length - 4), wWords[wWords.Length - 3]);
+			if(SecurityManager.GetHmacMd5 (w.mapFile, w.enemyFile) != "," + wWords [wWords.Length - 2]){continue;}//ハッシュ比較
 			if(SecurityManager.ExtraHmacMd5 (item) != wWords[wWords.Length - 1]){continue;}//ハッシュ全体比較
 			editList.Add (w);
 		}

@@ -92,16 +92,27 @@ public class StageFileTests
 	}
 
 	[Fact]
+	public void StageNamesWithCommasStayInBothListsAfterAReload()
+	{
+		TestUtil.NewGame();
+		TestUtil.Run("new 1,2,3", "download 5 1");
+		ReloadLists();
+		Assert.Equal(new[] { "マイステージ1", "1,2,3" }, FileManager.EditList.Select(e => e.name));
+		DataFileData data = Assert.Single(FileManager.DataList);
+		Assert.Equal(new[] { "1,2,3", "名無しさん" }, new[] { data.name, data.author });
+	}
+
+	[Fact]
 	public void UserFileIsReadBackRenamedAndRefusedWhenChangedByHand()
 	{
 		TestUtil.NewGame();
 		string userFile = Application.persistentDataPath + "/user";
 		FileManager.RegistUserFile("0123456789abcdef0123", "7", "3");
-		FileManager.ChangeUserName("ゆうしゃ");
+		FileManager.ChangeUserName("ゆう,しゃ");
 		UserInfo.name = "";
 		Assert.True(FileManager.ReadUserFile());
 		Assert.Equal(new[] { "0123456789abcdef0123", "7" }, new[] { UserInfo.id, UserInfo.srvId });
-		Assert.Equal("ゆうしゃ/3", UserInfo.ShowName());
+		Assert.Equal("ゆう,しゃ/3", UserInfo.ShowName());
 
 		File.WriteAllText(userFile, File.ReadAllText(userFile).Replace(",3,", ",4,"));
 		Assert.False(FileManager.ReadUserFile());

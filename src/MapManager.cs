@@ -267,16 +267,16 @@ public class MapManager
 		for (int x = px; x < px + 25; x++) {
 			for (int y = py; y < py + 16; y++) {
 				// 左上
-				v[vi] = new Vector3(x * mw, (y + 1) * mh + 0.01f, 0);
+				v[vi] = new Vector3((x - px) * mw, (y - py + 1) * mh + 0.01f, 0);
 				u[vi++] = new Vector2(minfo[aMap[x, y]].x, minfo[aMap[x, y]].y + SIZE) / TEXSIZE;
 				// 右上
-				v[vi] = new Vector3((x + 1) * mw + 0.01f, (y + 1) * mh + 0.01f, 0);
+				v[vi] = new Vector3((x - px + 1) * mw + 0.01f, (y - py + 1) * mh + 0.01f, 0);
 				u[vi++] = new Vector2(minfo[aMap[x, y]].x + SIZE, minfo[aMap[x, y]].y + SIZE) / TEXSIZE;
 				// 右下
-				v[vi] = new Vector3((x + 1) * mw + 0.01f, y * mh, 0);
+				v[vi] = new Vector3((x - px + 1) * mw + 0.01f, (y - py) * mh, 0);
 				u[vi++] = new Vector2(minfo[aMap[x, y]].x + SIZE, minfo[aMap[x, y]].y) / TEXSIZE;
 				// 左下
-				v[vi] = new Vector3(x * mw, y * mh, 0);
+				v[vi] = new Vector3((x - px) * mw, (y - py) * mh, 0);
 				u[vi++] = new Vector2(minfo[aMap[x, y]].x, minfo[aMap[x, y]].y) / TEXSIZE;
 			}
 		}

@@ -80,9 +80,9 @@ public class MapRuleTests
 		Mesh mesh = new Mesh();
 		MapManager.CreateMiniMapMesh(mesh, 250, 160, chips);
 		Assert.Equal(new[] { 1600, 1600, 2400 }, new[] { mesh.vertices.Length, mesh.uv.Length, mesh.triangles.Length });
-		Assert.Equal(new Vector3(280, 10.01f, 0), mesh.vertices[0]);
+		Assert.Equal(new Vector3(0, 10.01f, 0), mesh.vertices[0]);
 		Assert.Equal(new Vector2(16, 16) / 1024f, mesh.uv[0]);
-		Assert.Equal(new Vector3(400, 60.01f, 0), mesh.vertices[788]);
+		Assert.Equal(new Vector3(120, 60.01f, 0), mesh.vertices[788]);
 		Assert.Equal(new Vector2(32, 16) / 1024f, mesh.uv[788]);
 		Assert.Equal(new Vector2(0, 16) / 1024f, mesh.uv[20]);
 		Assert.Equal(new[] { 788, 789, 790, 790, 791, 788 }, mesh.triangles[1182..1188]);
@@ -90,7 +90,7 @@ public class MapRuleTests
 		chips[40, 5] = MapChip.None;
 		chips[62, 14] = MapChip.Start;
 		MapManager.CreateMiniMapMesh(mesh, 250, 160, chips);
-		Assert.Equal(new Vector3(390, 10.01f, 0), mesh.vertices[0]);
+		Assert.Equal(new Vector3(250.01f, 150, 0), mesh.vertices[1598]);
 		Assert.Equal(new Vector2(32, 16) / 1024f, mesh.uv[((62 - 39) * 16 + 14) * 4]);
 	}
 }

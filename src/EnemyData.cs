@@ -278,7 +278,7 @@ public class EnemyData
 		string wLua = "UnityEngine = luanet.UnityEngine\nSystem = luanet.System\nVector2 = UnityEngine.Vector2\n\n";
 		for (int i = 0; i < data.Count; i++)
 		{
-			wLua += data[i].var + " = " + data[i].data.ToString() + "\n";
+			wLua += data[i].var + " = " + data[i].data.ToString(System.Globalization.CultureInfo.InvariantCulture) + "\n";
 		}
 		lua.DoString(wLua, "chunk");
 
@@ -765,7 +765,7 @@ public class EnemyData
 				//右へ動いている場合
 				if (dx > 0)
 				{
-					obj.transform.position = new Vector3(wColl.left + centerX - width/2 - 1, wPos.y, wPos.z);
+					obj.transform.position = new Vector3(wColl.left - centerX - width/2 - 1, wPos.y, wPos.z);
 
 					collRight = wColl;
 				}
@@ -786,7 +786,7 @@ public class EnemyData
 					//右へ動いている場合
 					if (dx > 0)
 					{
-						obj.transform.position = new Vector3(wEnemy.GetRect().xMin + centerX - width/2 - 1, wPos.y, wPos.z);
+						obj.transform.position = new Vector3(wEnemy.GetRect().xMin - centerX - width/2 - 1, wPos.y, wPos.z);
 						collEnemyRight = wEnemy;
 					}
 					else
@@ -817,7 +817,7 @@ public class EnemyData
 			{
 				if (dy > 0)
 				{
-					obj.transform.position = new Vector3(wPos.x, wColl.bottom + under - height, wPos.z);
+					obj.transform.position = new Vector3(wPos.x, wColl.bottom - under - height, wPos.z);
 
 					collTop = wColl;
 				}
@@ -837,7 +837,7 @@ public class EnemyData
 				{
 					if (dy > 0)
 					{
-						obj.transform.position = new Vector3(wPos.x, wEnemy.GetRect().yMin + under - height, wPos.z);
+						obj.transform.position = new Vector3(wPos.x, wEnemy.GetRect().yMin - under - height, wPos.z);
 						collEnemyTop = wEnemy;
 					}
 					else

@@ -432,6 +432,7 @@ public class PlayerManager
 		if(IsInputNo() == true)
 		{
 			state = PlayerState.Stand;
+			return false;
 		}
 		else
 		if(IsInputLeft() == true)

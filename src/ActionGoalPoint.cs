@@ -39,6 +39,6 @@ public class ActionGoalPoint : MonoBehaviour {
 		initFlag = false;
 		basePos = manager.GetMapGoal();
 		transform.position = basePos;
-		GetComponent<SpriteRenderer>().sortingOrder = 15;
+		GetComponent<SpriteRenderer>().sortingOrder = Include.ORDER_GOALPT;
 	}
 }

@@ -10,7 +10,7 @@ public class ActionOneshotParticle : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		part = GetComponent<ParticleSystem>();
-		GetComponent<Renderer>().sortingOrder = 41;
+		GetComponent<Renderer>().sortingOrder = Include.ORDER_ATKEFFECT;
 	}
 	
 	// Update is called once per frame

@@ -30,13 +30,13 @@ public class BackManager
 		GameObject	prefab = Resources.Load<GameObject>( "Prefabs/action/Back" );
 		
 		obj[0]		= GameObject.Instantiate( prefab );
-		obj[0].GetComponent<Renderer>().sortingOrder = 0;
+		obj[0].GetComponent<Renderer>().sortingOrder = Include.ORDER_BACK;
 		// The stride is the sprite rect width minus 1. The same value spaces the copies and wraps
 		// them.
 		width		= (obj[0].GetComponent<Renderer>() as SpriteRenderer).sprite.rect.width - 1f;
 		
 		obj[1]		= GameObject.Instantiate( prefab );
-		obj[1].GetComponent<Renderer>().sortingOrder = 0;
+		obj[1].GetComponent<Renderer>().sortingOrder = Include.ORDER_BACK;
 		
 		obj[0].transform.parent	= Camera.main.gameObject.transform;
 		obj[1].transform.parent	= Camera.main.gameObject.transform;

@@ -308,7 +308,7 @@ public class EnemyData
 		rend = obj.AddComponent<MeshRenderer>();
 		rend.material = Resources.Load("Materials/Enemy") as Material;
 		rend.material.mainTexture = Resources.Load("Textures/enemy") as Texture;
-        rend.sortingOrder = 20;
+        rend.sortingOrder = Include.ORDER_ENEMY;
 		obj.AddComponent<MeshFilter>().mesh = aMesh;
         normalMesh = aMesh;
         guardMesh = aGMesh;

@@ -333,7 +333,7 @@ public class EnemyManager
         rend.material = Resources.Load<Material>("Materials/Enemy");
         rend.material.mainTexture = Resources.Load<Texture>("Textures/enemy");
         // Drawn above list UI that uses lower sorting orders.
-        rend.sortingOrder = 101;
+        rend.sortingOrder = Include.ORDER_GUILISTIMG;
         aObj.AddComponent<MeshFilter>().mesh = mesh;
     }
     /// <summary>

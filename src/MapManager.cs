@@ -119,7 +119,7 @@ public class MapManager
 		obj = new GameObject();
 		rend = obj.AddComponent<MeshRenderer>();
 		rend.material = Resources.Load<Material>("Materials/Map");
-		rend.sortingOrder = 10;
+		rend.sortingOrder = Include.ORDER_MAP;
 
 		// 当たり判定
 		coll = new CollisionData();
@@ -556,8 +556,8 @@ public class MapManager
 
 		MeshRenderer rend = aObj.AddComponent<MeshRenderer>();
 		rend.material = Resources.Load<Material>("Materials/Map");
-		// This sort order draws block pictures above the map, which uses 10.
-		rend.sortingOrder = 101;
+		// This sort order draws block pictures above the map, which uses ORDER_MAP.
+		rend.sortingOrder = Include.ORDER_GUILISTIMG;
 
 		aObj.AddComponent<MeshFilter>().mesh = mesh;
 	}

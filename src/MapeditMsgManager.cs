@@ -36,7 +36,7 @@ public class MapeditMsgManager {
 		//ダイアログ親設定
 		msgDialog.transform.SetParent(Camera.main.transform);
 		// A high sorting order keeps the dialog above the other canvases.
-		msgDialog.GetComponent<Canvas>().sortingOrder = 1000;
+		msgDialog.GetComponent<Canvas>().sortingOrder = Include.ORDER_GUIMSG;
 		msgDialog.transform.localPosition = new Vector3(0, 0, msgDialog.transform.localPosition.z);
 
 		//メッセージ表示

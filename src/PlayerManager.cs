@@ -145,7 +145,7 @@ public class PlayerManager
 		rend = obj.AddComponent<MeshRenderer>();
 		rend.material = Resources.Load<Material>("Materials/Player");
 		rend.material.mainTexture = aTexture;
-		rend.sortingOrder = 30;
+		rend.sortingOrder = Include.ORDER_PLAYER;
 		CreateMesh();
 		obj.AddComponent<MeshFilter>().mesh = mesh;
 

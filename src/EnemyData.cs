@@ -121,13 +121,13 @@ public class EnemyData
 
 		enemy = aEnemy;
 
-		aPosition.x = Mathf.FloorToInt(aPosition.x / 16);
-		aPosition.y = Mathf.FloorToInt(aPosition.y / 16);
+		aPosition.x = Mathf.FloorToInt(aPosition.x / Include.BLOCK_SIZE);
+		aPosition.y = Mathf.FloorToInt(aPosition.y / Include.BLOCK_SIZE);
 		SavePosition = aPosition;
 		EnemyScale = 1;
 
-		aPosition.x = aPosition.x * 16 + 8;
-		aPosition.y = aPosition.y * 16;
+		aPosition.x = aPosition.x * Include.BLOCK_SIZE + 8;
+		aPosition.y = aPosition.y * Include.BLOCK_SIZE;
 
 		obj = new GameObject();
 		obj.transform.position = aPosition;
@@ -234,8 +234,8 @@ public class EnemyData
 		isShowed = false;
 
 		//動的変数初期化
-		startPosition.x = SavePosition.x * 16 + 8;
-		startPosition.y = SavePosition.y * 16;
+		startPosition.x = SavePosition.x * Include.BLOCK_SIZE + 8;
+		startPosition.y = SavePosition.y * Include.BLOCK_SIZE;
 
         //攻撃弾をロード
         attackPrefab = (GameObject)Resources.Load("Prefabs/action/AttackEnemy");
@@ -470,7 +470,7 @@ public class EnemyData
 			startFunc = new EnemyFunc(manager, "開始処理", "Start");
 		}
 
-		Vector3 wPos = new Vector3(SavePosition.x * 16 + 8, SavePosition.y * 16);
+		Vector3 wPos = new Vector3(SavePosition.x * Include.BLOCK_SIZE + 8, SavePosition.y * Include.BLOCK_SIZE);
 		obj.transform.position = wPos;
 	}
 
@@ -580,12 +580,12 @@ public class EnemyData
 	//エネミーの位置
 	public void SetPosition(Vector3 aPos)
 	{
-		aPos.x = Mathf.FloorToInt(aPos.x / 16);
-		aPos.y = Mathf.FloorToInt(aPos.y / 16);
+		aPos.x = Mathf.FloorToInt(aPos.x / Include.BLOCK_SIZE);
+		aPos.y = Mathf.FloorToInt(aPos.y / Include.BLOCK_SIZE);
 		SavePosition = aPos;
 
-		aPos.x = aPos.x * 16 + 8;
-		aPos.y = aPos.y * 16;
+		aPos.x = aPos.x * Include.BLOCK_SIZE + 8;
+		aPos.y = aPos.y * Include.BLOCK_SIZE;
 		aPos.z = obj.transform.position.z;
 		obj.transform.position = aPos;
 	}

@@ -286,8 +286,8 @@ public class EnemyManager
         foreach (EnemyData enemyD in enemy)
         {
             // Placement works on a 16-unit grid. Example: x=35 falls in cell 2.
-            if (enemyD.SavePosition.x == Mathf.FloorToInt(aPos.x/16f) && 
-                enemyD.SavePosition.y == Mathf.FloorToInt(aPos.y/16f))
+            if (enemyD.SavePosition.x == Mathf.FloorToInt(aPos.x/Include.BLOCK_SIZE) && 
+                enemyD.SavePosition.y == Mathf.FloorToInt(aPos.y/Include.BLOCK_SIZE))
             {
                 return enemyD;
             }

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 public class MapManager
 {
-	private const float SIZE = 16;
+	private const float SIZE = Include.BLOCK_SIZE;
 	private const float TEXSIZE = 1024.0f;
 
 	#region Mapチップ情報

@@ -390,7 +390,7 @@ public class MapeditManager : MonoBehaviour {
 			Vector3 vNewPos = newEnemy.GetPosition();
 			// Scans right in 16-unit steps for the first spot with no enemy; e.g. from x 100 it
 			// tries 116, 132 and so on.
-			vNewPos.x += 16f;
+			vNewPos.x += Include.BLOCK_SIZE;
 			while(vNewPos.x < GetMapSize().x) {
 				if(GetEnemyData(vNewPos) == null) {
 					newEnemy.SetPosition(vNewPos);
@@ -399,7 +399,7 @@ public class MapeditManager : MonoBehaviour {
 					SelectEnemy(newEnemy);
 					return;
 				}
-				vNewPos.x += 16f;
+				vNewPos.x += Include.BLOCK_SIZE;
 			}
 			//削除して終了
 			newEnemy.Destroy();

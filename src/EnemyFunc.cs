@@ -127,7 +127,7 @@ public class EnemyFunc
 		System.Text.Encoding enc = System.Text.Encoding.UTF8;
 		// The first zero fills the byte that ConvertFunc skips, and the second is SaveIdEnum.Name.
 		leng.Add((byte)0);
-		leng.Add((byte)0);
+		leng.Add((byte)SaveIdEnum.Name);
 		
 		byte[] byteName = enc.GetBytes(name);
 		leng.Add((byte)(byteName.Length>>8));

@@ -149,7 +149,7 @@ public class MapeditEnemyFuncFlowManager : MonoBehaviour {
 		for ( int i = 0 ; i < aFunc.item.Count ; i++ ) {
 			// A closing Base step moves out one level before it is placed, and a Control indents only
 			// what follows it.
-			if ( aFunc.item[i].type == EnemyFuncItemTypeEnum.Base && aFunc.item[i].GetSubType() == 1 ) {
+			if ( aFunc.item[i].type == EnemyFuncItemTypeEnum.Base && aFunc.item[i].GetSubType() == (int)EnemyFuncBaseItemTypeEnum.ControlEnd ) {
 				indent--;
 				// Steps loaded from a file come without pairs: a closing step is joined to the
 				// control step it closes.
@@ -192,7 +192,7 @@ public class MapeditEnemyFuncFlowManager : MonoBehaviour {
 	void ShowAllItem () {
 		int indent = 0;
 		for ( int i = 0 ; i < func.item.Count ; i++ ) {
-			if ( func.item[i].type == EnemyFuncItemTypeEnum.Base && func.item[i].GetSubType() == 1 )
+			if ( func.item[i].type == EnemyFuncItemTypeEnum.Base && func.item[i].GetSubType() == (int)EnemyFuncBaseItemTypeEnum.ControlEnd )
 				indent--;
 			func.item[i].indent = indent;
 			

@@ -59,7 +59,7 @@ public class MapeditManager : MonoBehaviour {
 		
 		operation = OperationEnum.Move;
 		//初期値をブロックのIDと合わせておく
-		blockBuild = 1;
+		blockBuild = (int)MapChip.Block;
 
 		cantOp = false;
 
@@ -219,7 +219,7 @@ public class MapeditManager : MonoBehaviour {
 
 		// Enemy IDs 32768..32770 go into the same view as the blocks, so the list scrolls through
 		// both.
-		for(int i = 32768;i < 32771;i ++) {
+		for(int i = (int)EnemyEnum.Slime;i <= (int)EnemyEnum.Rocket;i ++) {
 			GameObject obj = GameObject.Instantiate( objPrefab );
 			GameObject btnObj = obj.transform.FindChild("Button").gameObject;
 			GameObject imgObj = btnObj.transform.FindChild("Image").gameObject;

@@ -41,7 +41,7 @@ public class TitleManager : MonoBehaviour
 		// テキスト見つける
 		text = GameObject.Find("Canvas").transform.FindChild("Text").gameObject;
 		// バージョン番号をテキスト見つける
-		GameObject.Find("Canvas").transform.FindChild("VerText").GetComponent<Text>().text = "v1.0.0";
+		GameObject.Find("Canvas").transform.FindChild("VerText").GetComponent<Text>().text = Include.APL_VERSION;
 
 		// カウントを最初にもどす
 		count = 0;

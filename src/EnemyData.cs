@@ -470,8 +470,7 @@ public class EnemyData
 			startFunc = new EnemyFunc(manager, "開始処理", "Start");
 		}
 
-		Vector3 wPos = new Vector3(SavePosition.x * Include.BLOCK_SIZE + 8, SavePosition.y * Include.BLOCK_SIZE);
-		obj.transform.position = wPos;
+		obj.transform.position = new Vector3(SavePosition.x * Include.BLOCK_SIZE + 8, SavePosition.y * Include.BLOCK_SIZE);
 	}
 
 	//ファイル保存用
@@ -652,7 +651,7 @@ public class EnemyData
 		GameObject wPrefab = (GameObject)Resources.Load("Prefabs/mapedit/FuncItemBase");
 		foreach (EnemyDataInfoEnum wKey in info.Keys)
 		{
-			GameObject wNew = (GameObject)GameObject.Instantiate(wPrefab);
+			GameObject wNew = GameObject.Instantiate(wPrefab);
 			GameObject wListButton = wNew.transform.FindChild("Button").gameObject;
 			GameObject wDelButton = wNew.transform.FindChild("DelButton").gameObject;
 
@@ -677,7 +676,7 @@ public class EnemyData
 		GameObject wPrefab = (GameObject)Resources.Load("Prefabs/mapedit/FuncItemBase");
 		for (int i = 0; i < data.Count; i++)
 		{
-			GameObject wNew = (GameObject)GameObject.Instantiate(wPrefab);
+			GameObject wNew = GameObject.Instantiate(wPrefab);
 			GameObject wListButton = wNew.transform.FindChild("Button").gameObject;
 			GameObject wDelButton = wNew.transform.FindChild("DelButton").gameObject;
 
@@ -705,7 +704,7 @@ public class EnemyData
 		GameObject wPrefab = (GameObject)Resources.Load("Prefabs/mapedit/FuncItemBase");
 
 		{//Update
-			GameObject wNew = (GameObject)GameObject.Instantiate(wPrefab);
+			GameObject wNew = GameObject.Instantiate(wPrefab);
 			GameObject wListButton = wNew.transform.FindChild("Button").gameObject;
 			GameObject wDelButton = wNew.transform.FindChild("DelButton").gameObject;
 
@@ -721,7 +720,7 @@ public class EnemyData
 		}
 
 		{//Start
-			GameObject wNew = (GameObject)GameObject.Instantiate(wPrefab);
+			GameObject wNew = GameObject.Instantiate(wPrefab);
 			GameObject wListButton = wNew.transform.FindChild("Button").gameObject;
 			GameObject wDelButton = wNew.transform.FindChild("DelButton").gameObject;
 

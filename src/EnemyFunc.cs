@@ -80,7 +80,7 @@ public class EnemyFunc
 					int funcItemType = aBin[readIndex++];
 					int funcSubType = (aBin[readIndex]<<8)+aBin[readIndex+1];
 					readIndex += 2;
-					int optionLength = (int)aBin[readIndex++];
+					int optionLength = aBin[readIndex++];
 					string[] optionData = new string[optionLength];
 					for(int j=0;j<optionLength;j++)
 					{

@@ -216,8 +216,7 @@ public class EnemyManager
         int readIndex = 1;
         for(;readIndex<aBin.Length;)
         {
-            SaveIdEnum id = (SaveIdEnum)aBin[readIndex++];
-            switch(id)
+            switch((SaveIdEnum)aBin[readIndex++])
             {
             case SaveIdEnum.EnemyData:
                 ushort regNum = (ushort)((aBin[readIndex]<<8)+aBin[readIndex+1]);

@@ -87,7 +87,7 @@ public class MapManager
 				// This is the inverse of ConvertBinary. Cells start at offset 3 and are read
 				// column by column, x outer and y inner, two bytes per cell. The pair 0x00 0x02
 				// selects infoBase[2], which is Start.
-				map[x, y] = (MapChip)infoBase[(aBin[i] << 8) + aBin[i + 1]].chip;
+				map[x, y] = infoBase[(aBin[i] << 8) + aBin[i + 1]].chip;
 				i += 2;
 			}
 		}

@@ -173,7 +173,7 @@ public class MapeditEnemyFuncFlowManager : MonoBehaviour {
 	/* @brief 要素生成.
 	 */
 	void CreateItem ( EnemyFuncItem aProc ) {
-		GameObject newProc = Instantiate(procPrefab) as GameObject;
+		GameObject newProc = Instantiate(procPrefab);
 		
 		newProc.transform.SetParent(view.transform);	// 親設定.
 		newProc.transform.localScale = Vector3.one;		// スケール初期化.
@@ -184,7 +184,7 @@ public class MapeditEnemyFuncFlowManager : MonoBehaviour {
 		aProc.obj = newProc;
 		aProc.rect = newProc.GetComponent<RectTransform>();
 		aProc.button = newProc.GetComponent<Button>();
-		aProc.button.onClick.AddListener(new UnityEngine.Events.UnityAction(OnClickFuncItem));
+		aProc.button.onClick.AddListener(OnClickFuncItem);
 	}
 	
 	/* @brief 表示更新.

@@ -12,7 +12,7 @@ public class OpenManager : MonoBehaviour {
 		if(GameObject.Find("FadeManager") == null)
 		{
 			GameObject obj = Instantiate(
-				Resources.Load<GameObject>("Prefabs/FadeManager")) as GameObject; 
+				Resources.Load<GameObject>("Prefabs/FadeManager"));
 			obj.name = "FadeManager";
 		}
 

@@ -34,7 +34,7 @@ public class TitleManager : MonoBehaviour
 		{
 			// Named so later scenes find this instance and do not make another.
 			GameObject obj = Instantiate(
-				Resources.Load<GameObject>("Prefabs/FadeManager")) as GameObject; 
+				Resources.Load<GameObject>("Prefabs/FadeManager"));
 			obj.name = "FadeManager";
 		}
 

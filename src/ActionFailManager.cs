@@ -7,7 +7,7 @@ public class ActionFailManager : MonoBehaviour {
 	// 終わった
 	private const int COMPLETE = COUNT * 2;
 	// 移動量
-	private float MOVE;
+	private float move;
 
 	// カウント
 	int				count;
@@ -25,10 +25,10 @@ public class ActionFailManager : MonoBehaviour {
 		rend = GetComponent<CanvasRenderer>();
 
 		// 移動量作る
-		MOVE = Camera.main.orthographicSize / 100f;
+		move = Camera.main.orthographicSize / 100f;
 
 		// 画面の下にもっていく
-		transform.Translate(0,-MOVE * COUNT,0);
+		transform.Translate(0,-move * COUNT,0);
 		rend.SetAlpha(0);
 	}
 	
@@ -37,18 +37,18 @@ public class ActionFailManager : MonoBehaviour {
 	{
 		count++;
 
-		// Rises MOVE per frame from 120 steps below; the 120th step reaches its layout spot fully
+		// Rises by move per frame from 120 steps below; the 120th step reaches its layout spot fully
 		// shown.
 		if(count <= COUNT)
 		{
 			if(count >= COUNT)
 			{
-				transform.Translate(0,MOVE,0);
+				transform.Translate(0,move,0);
 				rend.SetAlpha(1);
 			} else
 			{
 				// 画面内に上げる
-				transform.Translate(0,MOVE,0);
+				transform.Translate(0,move,0);
 
 				// だんだん表示する
 				rend.SetAlpha((float)count / COUNT);

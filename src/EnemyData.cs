@@ -373,7 +373,7 @@ public class EnemyData
 			switch ((SaveIdEnum)aBin[i++])
 			{
 				case SaveIdEnum.Enemy:
-					enemy = manager.ConverSaveToEnemy((aBin[i] << 8) + aBin[i+1]);
+					enemy = manager.ConvertSaveToEnemy((aBin[i] << 8) + aBin[i+1]);
 					i += 2;
 					break;
 				case SaveIdEnum.Info:
@@ -500,9 +500,9 @@ public class EnemyData
 
 		//Info
 		wBin.Add((byte)SaveIdEnum.Info);
-		ushort wTmpC = (ushort)info.Count;
-		wBin.Add((byte)(wTmpC >> 8));
-		wBin.Add((byte)(wTmpC & 0xFF));
+		ushort wCount = (ushort)info.Count;
+		wBin.Add((byte)(wCount >> 8));
+		wBin.Add((byte)(wCount & 0xFF));
 		foreach (EnemyDataInfoEnum wKey in info.Keys)
 		{
 			wBin.Add((byte)((int)wKey >> 8));
@@ -543,9 +543,9 @@ public class EnemyData
 
 		//Data
 		wBin.Add((byte)SaveIdEnum.Data);
-		wTmpC = (ushort)data.Count;
-		wBin.Add((byte)(wTmpC >> 8));
-		wBin.Add((byte)(wTmpC & 0xFF));
+		wCount = (ushort)data.Count;
+		wBin.Add((byte)(wCount >> 8));
+		wBin.Add((byte)(wCount & 0xFF));
 		foreach (EnemyDataVarListItem wItem in data)
 		{
 			wBin.Add((byte)((int)wItem.type >> 8));
@@ -1010,33 +1010,33 @@ public class EnemyData
     }
 
     //SinCos値を返す
-    public float Sin(float aRad)
+    public float Sin(float aDeg)
     {
-        return Mathf.Sin(aRad * Mathf.PI / 180);
+        return Mathf.Sin(aDeg * Mathf.PI / 180);
     }
 
-    public float Cos(float aRad)
+    public float Cos(float aDeg)
     {
-        return Mathf.Cos(aRad * Mathf.PI / 180);
+        return Mathf.Cos(aDeg * Mathf.PI / 180);
     }
 
-    public float Tan(float aRad)
+    public float Tan(float aDeg)
     {
-        return Mathf.Tan(aRad * Mathf.PI / 180);
+        return Mathf.Tan(aDeg * Mathf.PI / 180);
     }
 
-    public float Asin(float aRad)
+    public float Asin(float aValue)
     {
-        return Mathf.Asin(aRad) * 180 / Mathf.PI;
+        return Mathf.Asin(aValue) * 180 / Mathf.PI;
     }
 
-    public float Acos(float aRad)
+    public float Acos(float aValue)
     {
-        return Mathf.Acos(aRad) * 180 / Mathf.PI;
+        return Mathf.Acos(aValue) * 180 / Mathf.PI;
     }
 
-    public float Atan(float aRad)
+    public float Atan(float aValue)
     {
-        return Mathf.Atan(aRad) * 180 / Mathf.PI;
+        return Mathf.Atan(aValue) * 180 / Mathf.PI;
     }
 }

@@ -28,9 +28,9 @@ public class EnemyFunc
 		
 		// Both constructors add the two fixed steps, so loaded steps are inserted before the last
 		// one and saving skips the first and last.
-		EnemyFuncItem newItem = EnemyFuncItem.CreateFuncItem(EnemyFuncItemTypeEnum.Base,0);
+		EnemyFuncItem baseItem = EnemyFuncItem.CreateFuncItem(EnemyFuncItemTypeEnum.Base,0);
 		EnemyFuncItem procItem = EnemyFuncItem.CreateFuncItem(EnemyFuncItemTypeEnum.Proc,0);
-		item.Add(newItem);
+		item.Add(baseItem);
 		item.Add(procItem);
 		
 	}
@@ -40,9 +40,9 @@ public class EnemyFunc
 		this.name = aName;
 		this.luaName = aLuaName;
 		
-		EnemyFuncItem newItem = EnemyFuncItem.CreateFuncItem(EnemyFuncItemTypeEnum.Base,0);
+		EnemyFuncItem baseItem = EnemyFuncItem.CreateFuncItem(EnemyFuncItemTypeEnum.Base,0);
 		EnemyFuncItem procItem = EnemyFuncItem.CreateFuncItem(EnemyFuncItemTypeEnum.Proc,0);
-		item.Add(newItem);
+		item.Add(baseItem);
 		item.Add(procItem);
 		
 	}
@@ -123,39 +123,39 @@ public class EnemyFunc
 	/// </summary>
 	public List<byte> ConvertBinary()
 	{
-		List<byte> leng = new List<byte>();
+		List<byte> bin = new List<byte>();
 		System.Text.Encoding enc = System.Text.Encoding.UTF8;
 		// The first zero fills the byte that ConvertFunc skips, and the second is SaveIdEnum.Name.
-		leng.Add((byte)0);
-		leng.Add((byte)SaveIdEnum.Name);
+		bin.Add((byte)0);
+		bin.Add((byte)SaveIdEnum.Name);
 		
 		byte[] byteName = enc.GetBytes(name);
-		leng.Add((byte)(byteName.Length>>8));
-		leng.Add((byte)(byteName.Length&0xff));
+		bin.Add((byte)(byteName.Length>>8));
+		bin.Add((byte)(byteName.Length&0xff));
 		for(int i=0;i<byteName.Length;i++)
 		{
-			leng.Add(byteName[i]);
+			bin.Add(byteName[i]);
 		}
 		
-		leng.Add((byte)SaveIdEnum.Item);
+		bin.Add((byte)SaveIdEnum.Item);
 		
 		// The count leaves out the fixed Base and Proc steps.
-		leng.Add((byte)((item.Count-2)>>8));
-		leng.Add((byte)((item.Count-2)&0xff));
+		bin.Add((byte)((item.Count-2)>>8));
+		bin.Add((byte)((item.Count-2)&0xff));
 		for(int i=1;i<item.Count-1;i++)
 		{
-			leng.Add((byte)item[i].type);
+			bin.Add((byte)item[i].type);
 			ushort shortData = item[i].GetSubTypeSave();
-			leng.Add((byte)(shortData>>8));
-			leng.Add((byte)(shortData&0xff));
+			bin.Add((byte)(shortData>>8));
+			bin.Add((byte)(shortData&0xff));
 			if(item[i].optionData == null)
 			{
-				leng.Add(0);
+				bin.Add(0);
 			}
 			else
 			{
 				// The option count is one byte, so more than 255 options would wrap.
-				leng.Add((byte)item[i].optionData.Length);
+				bin.Add((byte)item[i].optionData.Length);
 				EnemyFuncOptionTypeEnum[] optionType = item[i].GetOptionType();
 				// If the option types are missing or their count differs, only the count byte is
 				// written and no option data follows. The reader still expects that many options.
@@ -163,19 +163,19 @@ public class EnemyFunc
 				{
 					for(int j=0;j<optionType.Length;j++)
 					{
-						leng.Add((byte)((int)optionType[j]>>8));
-						leng.Add((byte)((int)optionType[j]&0xff));
+						bin.Add((byte)((int)optionType[j]>>8));
+						bin.Add((byte)((int)optionType[j]&0xff));
 						shortData = EnemyFuncOption.GetOptTypeSave(optionType[j],item[i].optionData[j]);
-						leng.Add((byte)(shortData>>8));
-						leng.Add((byte)(shortData&0xff));
+						bin.Add((byte)(shortData>>8));
+						bin.Add((byte)(shortData&0xff));
 						if(shortData == 0xffff)
 						{
 							byte[] optByte = enc.GetBytes(item[i].optionData[j]);
-							leng.Add((byte)(optByte.Length>>8));
-							leng.Add((byte)(optByte.Length&0xff));
+							bin.Add((byte)(optByte.Length>>8));
+							bin.Add((byte)(optByte.Length&0xff));
 							for(int k=0;k<optByte.Length;k++)
 							{
-								leng.Add(optByte[k]);
+								bin.Add(optByte[k]);
 							}
 						}
 					}
@@ -183,7 +183,7 @@ public class EnemyFunc
 			}
 		}
 		
-		return leng;
+		return bin;
 	}
 	/// <summary>
 	/// Builds a script function named luaName with one line per inner step.

@@ -203,7 +203,7 @@ public class EnemyManager
         // IndexOf finds a match because the values in info are copies of the infoBase entries.
         return this.infoBase.IndexOf(info[aEnemy]);
     }
-    public EnemyEnum ConverSaveToEnemy(int aIndex)
+    public EnemyEnum ConvertSaveToEnemy(int aIndex)
     {
         return this.infoBase[aIndex].enemy;
     }
@@ -241,21 +241,21 @@ public class EnemyManager
     /// </summary>
     public List<byte> ConvertBinary()
     {
-        List<byte> lenp = new List<byte>();
-        lenp.Add(0);
-        lenp.Add(0);
-        lenp.Add((byte)(this.enemy.Count >> 8));
-        lenp.Add((byte)(this.enemy.Count & 0xff));
+        List<byte> bin = new List<byte>();
+        bin.Add(0);
+        bin.Add(0);
+        bin.Add((byte)(this.enemy.Count >> 8));
+        bin.Add((byte)(this.enemy.Count & 0xff));
 
         foreach (EnemyData enemyD in this.enemy)
         {
             List<byte> tempList = enemyD.ConvertBinary();
             ushort leng = (ushort)tempList.Count;
-            lenp.Add((byte)(leng >> 8));
-            lenp.Add((byte)(leng & 0xff));
-            lenp.AddRange(tempList);
+            bin.Add((byte)(leng >> 8));
+            bin.Add((byte)(leng & 0xff));
+            bin.AddRange(tempList);
         }
-        return lenp;
+        return bin;
     }
     public bool IsEnemyMax()
     {

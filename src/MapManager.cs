@@ -377,7 +377,7 @@ public class MapManager
 	// マップとの当たり判定
 	public CollisionData CheckBlockCollision(Rect aSrc, Rect aDst)
 	{
-		Rect ror;
+		Rect over;
 		// 左
 		if (aSrc.x < aDst.x) {
 			int s = Mathf.FloorToInt(aSrc.xMax / SIZE);
@@ -386,10 +386,10 @@ public class MapManager
 			int ye = Mathf.FloorToInt(aDst.yMax / SIZE);
 
 			// 範囲外の当たり判定
-			ror = CheckMapOver(s, ys);
-			if (ror.width != 0) return SetCollisionData(MapChip.None, ror.x, ror.y, ror.width, ror.height);
-			ror = CheckMapOver(e, ye);
-			if (ror.width != 0) return SetCollisionData(MapChip.None, ror.x, ror.y, ror.width, ror.height);
+			over = CheckMapOver(s, ys);
+			if (over.width != 0) return SetCollisionData(MapChip.None, over.x, over.y, over.width, over.height);
+			over = CheckMapOver(e, ye);
+			if (over.width != 0) return SetCollisionData(MapChip.None, over.x, over.y, over.width, over.height);
 
 			for (int x = s; x <= e; x++) {
 				for (int y = ys; y <= ye; y++) {
@@ -407,10 +407,10 @@ public class MapManager
 			int ye = Mathf.FloorToInt(aDst.yMax / SIZE);
 
 			// 範囲外の当たり判定
-			ror = CheckMapOver(s, ys);
-			if (ror.width != 0) return SetCollisionData(MapChip.None, ror.x, ror.y, ror.width, ror.height);
-			ror = CheckMapOver(e, ye);
-			if (ror.width != 0) return SetCollisionData(MapChip.None, ror.x, ror.y, ror.width, ror.height);
+			over = CheckMapOver(s, ys);
+			if (over.width != 0) return SetCollisionData(MapChip.None, over.x, over.y, over.width, over.height);
+			over = CheckMapOver(e, ye);
+			if (over.width != 0) return SetCollisionData(MapChip.None, over.x, over.y, over.width, over.height);
 
 			for (int x = s; x >= e; x--) {
 				for (int y = ys; y <= ye; y++) {
@@ -428,10 +428,10 @@ public class MapManager
 			int e = Mathf.FloorToInt(aDst.yMax / SIZE);
 
 			// 範囲外の当たり判定
-			ror = CheckMapOver(xs, s);
-			if (ror.width != 0) return SetCollisionData(MapChip.None, ror.x, ror.y, ror.width, ror.height);
-			ror = CheckMapOver(xe, e);
-			if (ror.width != 0) return SetCollisionData(MapChip.None, ror.x, ror.y, ror.width, ror.height);
+			over = CheckMapOver(xs, s);
+			if (over.width != 0) return SetCollisionData(MapChip.None, over.x, over.y, over.width, over.height);
+			over = CheckMapOver(xe, e);
+			if (over.width != 0) return SetCollisionData(MapChip.None, over.x, over.y, over.width, over.height);
 
 			for (int y = s; y <= e; y++) {
 				for (int x = xs; x <= xe; x++) {
@@ -449,10 +449,10 @@ public class MapManager
 			int e = Mathf.FloorToInt(aDst.yMin / SIZE);
 
 			// 範囲外の当たり判定
-			ror = CheckMapOver(xs, s);
-			if (ror.width != 0) return SetCollisionData(MapChip.None, ror.x, ror.y, ror.width, ror.height);
-			ror = CheckMapOver(xe, e);
-			if (ror.width != 0) return SetCollisionData(MapChip.None, ror.x, ror.y, ror.width, ror.height);
+			over = CheckMapOver(xs, s);
+			if (over.width != 0) return SetCollisionData(MapChip.None, over.x, over.y, over.width, over.height);
+			over = CheckMapOver(xe, e);
+			if (over.width != 0) return SetCollisionData(MapChip.None, over.x, over.y, over.width, over.height);
 
 			for (int y = s; y >= e; y--) {
 				for (int x = xs; x <= xe; x++) {
@@ -545,21 +545,21 @@ public class MapManager
 			0, 1, 2, 2, 3, 0
 		};
 
-		Mesh mesh = new Mesh();
-		mesh.vertices = v;
-		mesh.uv = u;
-		mesh.triangles = t;
+		Mesh blockMesh = new Mesh();
+		blockMesh.vertices = v;
+		blockMesh.uv = u;
+		blockMesh.triangles = t;
 
-		mesh.RecalculateNormals();
-		mesh.RecalculateBounds();
-		mesh.Optimize();
+		blockMesh.RecalculateNormals();
+		blockMesh.RecalculateBounds();
+		blockMesh.Optimize();
 
-		MeshRenderer rend = aObj.AddComponent<MeshRenderer>();
-		rend.material = Resources.Load<Material>("Materials/Map");
+		MeshRenderer blockRend = aObj.AddComponent<MeshRenderer>();
+		blockRend.material = Resources.Load<Material>("Materials/Map");
 		// This sort order draws block pictures above the map, which uses ORDER_MAP.
-		rend.sortingOrder = Include.ORDER_GUILISTIMG;
+		blockRend.sortingOrder = Include.ORDER_GUILISTIMG;
 
-		aObj.AddComponent<MeshFilter>().mesh = mesh;
+		aObj.AddComponent<MeshFilter>().mesh = blockMesh;
 	}
 
 	// マップチップの表示を切り替える

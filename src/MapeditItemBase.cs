@@ -39,8 +39,8 @@ public class MapeditItemBase : MonoBehaviour {
 		}else if(rect.position.y + vSize.y / 2f > top) {
 			// Overhang above the top, divided back by lossyScale so the clip amount is in the
 			// mesh's local units like sizeDelta.
-			float orver = (rect.position.y + vSize.y / 2f - top) / rect.lossyScale.y;
-			manager.ChangeListMesh(number, mesh, rect.sizeDelta, 0, 0, orver, 0);
+			float over = (rect.position.y + vSize.y / 2f - top) / rect.lossyScale.y;
+			manager.ChangeListMesh(number, mesh, rect.sizeDelta, 0, 0, over, 0);
 			image.SetActive(true);
 		}else if(rect.position.y - vSize.y / 2f < bottom) {
 			float under = (bottom - (rect.position.y - vSize.y / 2f)) / rect.lossyScale.y;

@@ -557,9 +557,9 @@ public class PlayerManager
 			AudioManager.Attack();
 
 			// 攻撃のプレハブからインスタンス生成
-			var obj = GameObject.Instantiate(attackPrefab);
+			var shotObj = GameObject.Instantiate(attackPrefab);
 			// そのオブジェクトのコンポーネントをインスタンス
-			var atkObj = obj.GetComponent<ActionAttackObj>();
+			var atkObj = shotObj.GetComponent<ActionAttackObj>();
 			// プレイヤーとマネージャをセットする
 			atkObj.Player = this;
 			atkObj.ActManager = manager;
@@ -568,11 +568,11 @@ public class PlayerManager
 			{
 				// The shot appears 18 units ahead of the player's center and 14 units above the
 				// feet.
-				obj.transform.position = new Vector3(GetPosition().x + 18.0f,GetPosition().y + 14.0f);
+				shotObj.transform.position = new Vector3(GetPosition().x + 18.0f,GetPosition().y + 14.0f);
 				atkObj.DX = ATTACK_SPEED;
 			} else
 			{
-				obj.transform.position = new Vector3(GetPosition().x - 18.0f,GetPosition().y + 14.0f);
+				shotObj.transform.position = new Vector3(GetPosition().x - 18.0f,GetPosition().y + 14.0f);
 				atkObj.DX = -ATTACK_SPEED;
 			}
 			atkObj.DY = 0;
@@ -965,9 +965,9 @@ public class PlayerManager
 	}
 
 	// プレイヤーの攻撃判定
-	public bool CheckAttack(Rect wRect)
+	public bool CheckAttack(Rect aRect)
 	{
-		return GetRect().Overlaps(wRect);
+		return GetRect().Overlaps(aRect);
 	}
 
 	// 攻撃を消した時の処理

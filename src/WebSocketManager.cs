@@ -69,67 +69,67 @@ public class WebSocketManager {
 		if(aData.Length < (o + 4)){
 			return;
 		}
-		int sOr = (aData [o + 0] << 24) + (aData [o + 1] << 16) + (aData [o + 2] << 8) + aData [o + 3];
+		int nameSize = (aData [o + 0] << 24) + (aData [o + 1] << 16) + (aData [o + 2] << 8) + aData [o + 3];
 		o+=4;
 
-		if(aData.Length < (o + sOr)){
+		if(aData.Length < (o + nameSize)){
 			return;
 		}
-		w.name = System.Text.Encoding.UTF8.GetString(aData, o, sOr);
+		w.name = System.Text.Encoding.UTF8.GetString(aData, o, nameSize);
 
-		o+=sOr;
+		o+=nameSize;
 
 		if(aData.Length < (o + 4)){
 			return;
 		}
-		int sOr2 = (aData [o + 0] << 24) + (aData [o + 1] << 16) + (aData [o + 2] << 8) + aData [o + 3];
+		int authorSize = (aData [o + 0] << 24) + (aData [o + 1] << 16) + (aData [o + 2] << 8) + aData [o + 3];
 		o+=4;
 		
-		if(aData.Length < (o + sOr2)){
+		if(aData.Length < (o + authorSize)){
 			return;
 
 		}
-		w.author = System.Text.Encoding.UTF8.GetString(aData, o, sOr2);
+		w.author = System.Text.Encoding.UTF8.GetString(aData, o, authorSize);
 		
-		o+=sOr2;
+		o+=authorSize;
 
 		if(aData.Length < (o + 4)){
 			return;
 		}
-		int sOr3 = (aData [o + 0] << 24) + (aData [o + 1] << 16) + (aData [o + 2] << 8) + aData [o + 3];
+		int timeSize = (aData [o + 0] << 24) + (aData [o + 1] << 16) + (aData [o + 2] << 8) + aData [o + 3];
 		o+=4;
 		
-		if(aData.Length < (o + sOr3)){
+		if(aData.Length < (o + timeSize)){
 			return;
 		}
-		w.time = int.Parse(System.Text.Encoding.UTF8.GetString(aData, o, sOr3));
+		w.time = int.Parse(System.Text.Encoding.UTF8.GetString(aData, o, timeSize));
 
-		o+=sOr3;
-
-		if(aData.Length < (o + 4)){
-			return;
-		}
-		int size2 = (aData [o + 0] << 24) + (aData [o + 1] << 16) + (aData [o + 2] << 8) + aData [o + 3];
-		o+=4;
-
-		if(aData.Length < (o + size2)){
-			return;
-		}
-		w.map = new byte[size2];
-		System.Array.Copy(aData, o, w.map, 0, size2);
-		o+=size2;
+		o+=timeSize;
 
 		if(aData.Length < (o + 4)){
 			return;
 		}
-		int size3 = (aData [o + 0] << 24) + (aData [o + 1] << 16) + (aData [o + 2] << 8) + aData [o + 3];
+		int mapSize = (aData [o + 0] << 24) + (aData [o + 1] << 16) + (aData [o + 2] << 8) + aData [o + 3];
 		o+=4;
-		if(aData.Length < (o + size3)){
+
+		if(aData.Length < (o + mapSize)){
 			return;
 		}
-		w.enemy = new byte[size3];
-		System.Array.Copy(aData, o, w.enemy, 0, size3);
-		o+=size3;
+		w.map = new byte[mapSize];
+		System.Array.Copy(aData, o, w.map, 0, mapSize);
+		o+=mapSize;
+
+		if(aData.Length < (o + 4)){
+			return;
+		}
+		int enemySize = (aData [o + 0] << 24) + (aData [o + 1] << 16) + (aData [o + 2] << 8) + aData [o + 3];
+		o+=4;
+		if(aData.Length < (o + enemySize)){
+			return;
+		}
+		w.enemy = new byte[enemySize];
+		System.Array.Copy(aData, o, w.enemy, 0, enemySize);
+		o+=enemySize;
 		w.id = aId;
 		data.Add (w);
 

@@ -7,7 +7,7 @@ using UnityEngine.Advertisements;
 using UnityEngine.SceneManagement;
 public class UnityAdsManager {
 
-	private const int SHOWTIME = 1800;//30åˆ†
+	private const int SHOWTIME = 1800;//30分
 
 	private static GameObject btnObj;
 	private static Button btn;

@@ -36,8 +36,7 @@ public struct MapChipInfo
 	/// <param name="aName">名称.</param>
 	public MapChipInfo( MapChip aChip, float aX, float  aY, ushort aOption, string aName )
 	{
-		// MapChipInfo is a struct, so assigning it copies these fields, though chip still refers
-		// to the same object.
+		// MapChipInfo is a struct, so assigning it copies these fields.
 		chip = aChip;
 		x = aX;
 		y = aY;

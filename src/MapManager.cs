@@ -66,8 +66,8 @@ public class MapManager
 			for (int y = 0; y < aMap.GetLength(1); y++) {
 				// Each cell is stored as two bytes, high byte first, holding the chip's position
 				// in infoBase rather than its enum value. Reordering the static table changes the
-				// meaning of every saved map. A chip missing from the table makes Find return null
-				// and IndexOf return -1, which packs as 0xff 0xff.
+				// meaning of every saved map. A chip missing from the table makes Find return an empty
+				// default entry and IndexOf return -1, which packs as 0xff 0xff.
 				int i = infoBase.IndexOf(infoBase.Find(info => info.chip == aMap[x, y]));
 				l.Add((byte)((i >> 8) & 0xff));
 				l.Add((byte)(i & 0xff));
